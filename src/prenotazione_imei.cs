@@ -110,7 +110,7 @@ namespace WS_SERVER_CLIENTE
 
                 string sql = "";
 
-                sql = "update " + partenza.nomedb + ".prenotazione_imei set prenotazione_sbloccata=1,data_sblocco=now(),idoperatore_sblocca=@idoperatore,operatore_sblocca=@operatore where id=@id and imei=@imei";
+                sql = "update " + partenza.nomedb + ".prenotazione_imei set prenotazione_sbloccata=1,data_sblocco=now(),idoperatore_sblocca=@idoperatore,operatore_sblocca=@operatore where id=@id and imei_prenotato=@imei";
                 cmd_remoto.CommandText = sql;
                 cmd_remoto.Parameters.Clear();
                 cmd_remoto.Parameters.AddWithValue("@idoperatore", id_operatore);

@@ -1,0 +1,20 @@
+-- Central database of the chain.
+CREATE DATABASE IF NOT EXISTS npuntocassa CHARACTER SET utf8;
+USE npuntocassa;
+
+CREATE TABLE daticentri (numcodice INT PRIMARY KEY, nomecentro VARCHAR(100), ragionesociale VARCHAR(100),
+  nomedb VARCHAR(64), iplocal VARCHAR(100), ipremoto VARCHAR(100), online INT DEFAULT 0,
+  ultima_sincro DATETIME NULL, ultima_sincro_server DATETIME NULL);
+CREATE TABLE tabella_orari_negozi (codice_pdv INT, day INT, start1 TIME, close1 TIME, start2 TIME, close2 TIME);
+CREATE TABLE contatti (id INT, idcentro INT, nome VARCHAR(100), cognome VARCHAR(100), cf VARCHAR(16), pi VARCHAR(11),
+  cellulare VARCHAR(20), email VARCHAR(100), fidelity_card VARCHAR(20), abilita_sms INT DEFAULT 0, abilita_mail INT DEFAULT 0,
+  data_ricontatto DATE NULL, note TEXT, stato_privacy INT DEFAULT 0, data_privacy DATE NULL, whatsapp_id VARCHAR(50),
+  PRIMARY KEY (id, idcentro));
+CREATE TABLE prenotazione_imei (id INT AUTO_INCREMENT PRIMARY KEY, data_prenotazione DATETIME, imei_prenotato VARCHAR(20),
+  idcentro_prenota INT, idoperatore_prenota INT, idcentro_destinazione INT, codice VARCHAR(50), operatore VARCHAR(100),
+  id_tr VARCHAR(20), prenotazione_sbloccata INT DEFAULT 0, data_sblocco DATETIME NULL, idoperatore_sblocca INT,
+  operatore_sblocca VARCHAR(100));
+CREATE TABLE fatture_jit (id INT, idcentro INT, idcentro_emittente INT, data DATE, numero VARCHAR(20), totale DECIMAL(10,2),
+  pdf VARCHAR(255));
+CREATE TABLE log_fatturazione (idcarscar INT, idcentro INT, nome_file_generato VARCHAR(255), nome_file_aruba VARCHAR(255));
+CREATE TABLE sql_remoti (id INT AUTO_INCREMENT PRIMARY KEY, ip VARCHAR(100), istruzione TEXT, data DATETIME);

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" Class="WS_SERVER_CLIENTE.Service1" %>

@@ -1,0 +1,83 @@
+using System;
+using System.Data;
+using MySql.Data.MySqlClient;
+using WS_SERVER_CLIENTE;
+
+namespace VodaPclib
+{
+    /// <summary>
+    /// The shop list (daticentri) and the statements that go to every shop's database.
+    /// </summary>
+    public class DB_Utility
+    {
+        string ip = "";
+        DataTable elenco_negozi = null;
+
+        public DB_Utility(string ip)
+        {
+            this.ip = ip;
+        }
+
+        public DB_Utility(string ip, DataTable elenco_negozi)
+        {
+            this.ip = ip;
+            this.elenco_negozi = elenco_negozi;
+        }
+
+        /// <summary>
+        /// Without a list, reads daticentri (all shops when ragsoc is ""); with one, copies its
+        /// rows of that company.
+        /// </summary>
+        public DataTable dammi_elenco_negozi_ByRagsoc(string ragsoc, DataTable elenco)
+        {
+            DataTable dt = new DataTable("daticentri");
+            if (elenco == null)
+            {
+                MySqlConnection connessione = new Connessione("").connessione("npuntocassa", ip);
+                MySqlDataAdapter mysqlDA = new MySqlDataAdapter("select * from daticentri where @ragsoc='' or ragionesociale=@ragsoc order by numcodice", connessione);
+                mysqlDA.SelectCommand.Parameters.AddWithValue("@ragsoc", ragsoc);
+                mysqlDA.Fill(dt);
+                connessione.Dispose();
+                return dt;
+            }
+            dt = elenco.Clone();
+            foreach (DataRow r in elenco.Rows)
+                if (ragsoc.Equals("") || ragsoc.Equals(r["ragionesociale"] + ""))
+                    dt.ImportRow(r);
+            return dt;
+        }
+
+        /// <summary>
+        /// Runs the statement in the database of every shop of the list; a shop that can't be
+        /// reached doesn't stop the others.
+        /// </summary>
+        public void scriviSqlInLocale(string sql)
+        {
+            if (elenco_negozi == null) return;
+            foreach (DataRow r in elenco_negozi.Rows)
+            {
+                try
+                {
+                    MySqlConnection locale = new Connessione("").connessione(r["nomedb"] + "", r["iplocal"] + "");
+                    MySqlCommand cmd = locale.CreateCommand();
+                    cmd.CommandText = sql;
+                    cmd.ExecuteNonQuery();
+                    locale.Dispose();
+                }
+                catch (Exception) { }
+            }
+        }
+
+        /// <summary>
+        /// Leaves the statement in sql_remoti for the shop server at ip to pick up.
+        /// </summary>
+        public void scriviInSql(string sql, MySqlConnection connection, string ip)
+        {
+            MySqlCommand cmd = connection.CreateCommand();
+            cmd.CommandText = "insert into sql_remoti(ip,istruzione,data) values(@ip,@istruzione,now())";
+            cmd.Parameters.AddWithValue("@ip", ip);
+            cmd.Parameters.AddWithValue("@istruzione", sql);
+            cmd.ExecuteNonQuery();
+        }
+    }
+}

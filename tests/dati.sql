@@ -1,0 +1,30 @@
+-- Test data: two shops of two networks, each with its own database. Run from the repo root.
+DROP DATABASE IF EXISTS npuntocassa;
+DROP DATABASE IF EXISTS test_neg1;
+DROP DATABASE IF EXISTS test_neg2;
+source db/npuntocassa.sql
+CREATE DATABASE test_neg1;
+USE test_neg1;
+source db/negozio.sql
+CREATE DATABASE test_neg2;
+USE test_neg2;
+source db/negozio.sql
+
+USE npuntocassa;
+INSERT INTO daticentri VALUES (1, 'Negozio Uno', 'RETE A', 'test_neg1', 'localhost', 'server1', 1, now(), now()),
+  (2, 'Negozio Due', 'RETE B', 'test_neg2', 'localhost', 'server2', 1, now(), now());
+INSERT INTO contatti (id, idcentro, nome, cognome, cf, cellulare, email, fidelity_card, whatsapp_id) VALUES
+  (1, 1, 'Mario', 'Rossi', 'RSSMRA80A01H501U', '3331112222', 'mario@example.org', 'TF100', 'wa-old'),
+  (2, 2, 'Anna', 'Bianchi', 'BNCNNA85B41F205X', '3334445555', 'anna@example.org', 'TF200', NULL);
+INSERT INTO log_fatturazione VALUES (10, 1, 'IT0001_00010.xml', ''), (11, 1, '', '');
+
+INSERT INTO test_neg1.articolo VALUES ('TEL1', 'Telefono Uno', '22', '22', 299.00, '1', 'TELEFONI', '1'),
+  ('GIFT50', 'Gift card 50', '0', '0', 50.00, '9', 'GIFT', '0');
+INSERT INTO test_neg1.magazzino VALUES ('TEL1', 2, 1);
+INSERT INTO test_neg1.imei_caricati (imei, codice, stato, data_primoacquisto, mag_primoacquisto) VALUES
+  ('350000000000011', 'TEL1', 1, '2026-01-10', 'Negozio Uno'), ('350000000000012', 'TEL1', 1, NULL, 'Negozio Uno'),
+  ('350000000000013', 'TEL2', 1, NULL, 'Negozio Uno');
+INSERT INTO test_neg1.imei_vodafone_aggiunti VALUES ('350000000000099', 'TEL1', '2026-03-01 10:00:00', '2026-03-02 08:00:00');
+INSERT INTO test_neg2.articolo VALUES ('TEL1', 'Telefono Uno', '22', '22', 299.00, '1', 'TELEFONI', '1');
+INSERT INTO test_neg2.magazzino VALUES ('TEL1', 1, 0);
+INSERT INTO test_neg2.imei_caricati (imei, codice, stato) VALUES ('350000000000021', 'TEL1', 1);
