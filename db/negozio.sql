@@ -9,3 +9,9 @@ CREATE TABLE prenotazione_imei (id INT AUTO_INCREMENT PRIMARY KEY, data_prenotaz
   id_tr VARCHAR(20), prenotazione_sbloccata INT DEFAULT 0, data_sblocco DATETIME NULL, idoperatore_sblocca INT,
   operatore_sblocca VARCHAR(100));
 CREATE TABLE imei_vodafone_aggiunti (imei VARCHAR(20), codice VARCHAR(50), data_vendita DATETIME, data_importazione DATETIME);
+CREATE TABLE vendite (id INT, riga INT, data DATETIME, idoperatore INT, operatore VARCHAR(100), codice VARCHAR(50),
+  imei VARCHAR(20), quantita INT DEFAULT 1, prezzo DECIMAL(10,2), classificazione VARCHAR(50), tipologia VARCHAR(50),
+  idcontatto INT, idcentro_contatto INT, cellulare VARCHAR(20), pagamento VARCHAR(50), tipodoc VARCHAR(20),
+  codice_iva VARCHAR(10), PRIMARY KEY (id, riga));
+CREATE TABLE trasferimenti (id INT AUTO_INCREMENT PRIMARY KEY, data DATETIME, idcentro_destinazione INT, id_prenotazione INT);
+CREATE TABLE trasferimenti_imei (idtrasferimento INT, imei VARCHAR(20), codice VARCHAR(50));

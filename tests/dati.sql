@@ -27,4 +27,10 @@ INSERT INTO test_neg1.imei_caricati (imei, codice, stato, data_primoacquisto, ma
 INSERT INTO test_neg1.imei_vodafone_aggiunti VALUES ('350000000000099', 'TEL1', '2026-03-01 10:00:00', '2026-03-02 08:00:00');
 INSERT INTO test_neg2.articolo VALUES ('TEL1', 'Telefono Uno', '22', '22', 299.00, '1', 'TELEFONI', '1');
 INSERT INTO test_neg2.magazzino VALUES ('TEL1', 1, 0);
-INSERT INTO test_neg2.imei_caricati (imei, codice, stato) VALUES ('350000000000021', 'TEL1', 1);
+INSERT INTO test_neg2.imei_caricati (imei, codice, stato) VALUES ('350000000000021', 'TEL1', 1), ('350000000000022', 'TEL2', 1);
+INSERT INTO test_neg1.articolo VALUES ('ACC1', 'Cover', '22', '22', 19.90, '2', 'ACCESSORI', '0');
+INSERT INTO test_neg1.magazzino VALUES ('ACC1', 5, 0);
+INSERT INTO test_neg2.magazzino VALUES ('ACC1', 4, 0);
+INSERT INTO test_neg1.vendite (id, riga, data, idoperatore, operatore, codice, imei, quantita, prezzo, tipologia) VALUES
+  (9, 1, '2026-01-05 10:00:00', 5, 'Luca', 'TEL1', '350000000000011', 1, 299, 'IMEI'),
+  (9, 2, '2026-01-05 10:00:00', 5, 'Luca', 'ACC1', '', 1, 19.90, 'APP');
