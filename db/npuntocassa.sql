@@ -18,3 +18,8 @@ CREATE TABLE fatture_jit (id INT, idcentro INT, idcentro_emittente INT, data DAT
   pdf VARCHAR(255));
 CREATE TABLE log_fatturazione (idcarscar INT, idcentro INT, nome_file_generato VARCHAR(255), nome_file_aruba VARCHAR(255));
 CREATE TABLE sql_remoti (id INT AUTO_INCREMENT PRIMARY KEY, ip VARCHAR(100), istruzione TEXT, data DATETIME);
+CREATE TABLE giftcard (id VARCHAR(30) PRIMARY KEY, idcentro INT, codice VARCHAR(50), valore DECIMAL(10,2), attiva INT DEFAULT 0,
+  data_carico DATETIME, idoperatore INT, operatore VARCHAR(100), id_vendita INT, idcentro_vendita INT, data_attivazione DATETIME NULL,
+  idoperatore_annulla INT, operatore_annulla VARCHAR(100), data_annullamento DATETIME NULL);
+CREATE TABLE giftcard_movimenti (id INT AUTO_INCREMENT PRIMARY KEY, idgiftcard VARCHAR(30), data DATETIME, importo DECIMAL(10,2),
+  idcentro INT, id_vendita INT);

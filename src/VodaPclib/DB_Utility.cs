@@ -1,6 +1,8 @@
 using System;
 using System.Data;
+using System.Linq;
 using MySql.Data.MySqlClient;
+using MySql.Data.Types;
 using WS_SERVER_CLIENTE;
 
 namespace VodaPclib
@@ -78,6 +80,18 @@ namespace VodaPclib
             cmd.Parameters.AddWithValue("@ip", ip);
             cmd.Parameters.AddWithValue("@istruzione", sql);
             cmd.ExecuteNonQuery();
+        }
+
+        /// <summary>
+        /// Shop databases are read with Allow Zero Datetime, so their dates come as MySqlDateTime,
+        /// which no client can read back: they become DateTime.
+        /// </summary>
+        public static DataTable date_in_datetime(DataTable dt)
+        {
+            foreach (DataColumn c in dt.Columns.Cast<DataColumn>().ToList())
+                if (c.DataType == typeof(MySqlDateTime))
+                    new SuiteMobile("").ConvertColumnType(dt, c.ColumnName, typeof(DateTime));
+            return dt;
         }
     }
 }
