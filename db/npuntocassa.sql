@@ -23,3 +23,9 @@ CREATE TABLE giftcard (id VARCHAR(30) PRIMARY KEY, idcentro INT, codice VARCHAR(
   idoperatore_annulla INT, operatore_annulla VARCHAR(100), data_annullamento DATETIME NULL);
 CREATE TABLE giftcard_movimenti (id INT AUTO_INCREMENT PRIMARY KEY, idgiftcard VARCHAR(30), data DATETIME, importo DECIMAL(10,2),
   idcentro INT, id_vendita INT);
+CREATE TABLE storico_contatti (idcontatto INT, idcentro_contatto INT, data DATETIME, idcentro INT, operatore VARCHAR(100), descrizione TEXT);
+CREATE TABLE promozioni (id INT PRIMARY KEY, descrizione VARCHAR(200), dal DATE, al DATE);
+CREATE TABLE promozioni_contatti (idpromozione INT, idcontatto INT, idcentro_contatto INT);
+CREATE TABLE liste_contatti (id INT PRIMARY KEY, descrizione VARCHAR(200), data DATE);
+CREATE TABLE liste_contatti_estratti (idlista INT, idcontatto INT, idcentro_contatto INT);
+CREATE TABLE fidelity (numero INT AUTO_INCREMENT PRIMARY KEY, data DATETIME);

@@ -34,3 +34,14 @@ INSERT INTO test_neg2.magazzino VALUES ('ACC1', 4, 0);
 INSERT INTO test_neg1.vendite (id, riga, data, idoperatore, operatore, codice, imei, quantita, prezzo, tipologia) VALUES
   (9, 1, '2026-01-05 10:00:00', 5, 'Luca', 'TEL1', '350000000000011', 1, 299, 'IMEI'),
   (9, 2, '2026-01-05 10:00:00', 5, 'Luca', 'ACC1', '', 1, 19.90, 'APP');
+INSERT INTO test_neg1.vendite VALUES
+  (1, 1, now(), 5, 'Luca', 'TEL1', '350000000000011', 1, 299.00, 'TELEFONIA', 'IMEI', 1, 1, '3331112222', 'CONTANTI', 'SC', '22'),
+  (1, 2, now(), 5, 'Luca', 'ACC1', '', 1, 19.90, 'ACCESSORI', 'APP', 1, 1, '3331112222', 'CONTANTI', 'SC', '22'),
+  (2, 1, now(), 6, 'Sara', 'ACC1', '', 2, 19.90, 'ACCESSORI', 'APP', NULL, NULL, '', 'POS', 'SC', '22');
+INSERT INTO test_neg2.vendite VALUES
+  (1, 1, now(), 8, 'Marco', 'ACC1', '', 1, 19.90, 'ACCESSORI', 'APP', 1, 1, '3331112222', 'POS', 'SC', '22');
+INSERT INTO storico_contatti VALUES (1, 1, '2026-12-01 10:00:00', 1, 'Luca', 'Chiamata'), (1, 1, '2026-12-10 10:00:00', 1, 'Sara', 'Visita');
+INSERT INTO promozioni VALUES (1, 'Promo attiva', curdate() - interval 1 day, curdate() + interval 10 day), (2, 'Promo scaduta', '2025-01-01', '2025-02-01');
+INSERT INTO promozioni_contatti VALUES (1, 1, 1), (2, 1, 1);
+INSERT INTO liste_contatti VALUES (1, 'Scaduti dicembre', '2026-12-01');
+INSERT INTO liste_contatti_estratti VALUES (1, 1, 1), (1, 2, 2);

@@ -93,5 +93,46 @@ namespace VodaPclib
                     new SuiteMobile("").ConvertColumnType(dt, c.ColumnName, typeof(DateTime));
             return dt;
         }
+
+        static MySqlCommand comando(MySqlConnection connessione, string sql, object[] parametri)
+        {
+            MySqlCommand cmd = connessione.CreateCommand();
+            cmd.CommandText = sql;
+            for (int i = 0; i < parametri.Length; i += 2)
+                cmd.Parameters.AddWithValue(parametri[i].ToString(), parametri[i + 1]);
+            return cmd;
+        }
+
+        /// <summary>
+        /// Reads sql from database db at ip into a table named nome; the parameters come as
+        /// name, value pairs.
+        /// </summary>
+        public static DataTable leggi(string nome, string db, string ip, string sql, params object[] parametri)
+        {
+            DataTable dt = new DataTable(nome);
+            MySqlConnection connessione = new Connessione("").connessione(db, ip);
+            new MySqlDataAdapter(comando(connessione, sql, parametri)).Fill(dt);
+            connessione.Dispose();
+            return date_in_datetime(dt);
+        }
+
+        public static object valore(string db, string ip, string sql, params object[] parametri)
+        {
+            MySqlConnection connessione = new Connessione("").connessione(db, ip);
+            object ret = comando(connessione, sql, parametri).ExecuteScalar();
+            connessione.Dispose();
+            return ret;
+        }
+
+        /// <summary>
+        /// Runs sql in database db at ip and returns the rows it changed.
+        /// </summary>
+        public static int esegui(string db, string ip, string sql, params object[] parametri)
+        {
+            MySqlConnection connessione = new Connessione("").connessione(db, ip);
+            int righe = comando(connessione, sql, parametri).ExecuteNonQuery();
+            connessione.Dispose();
+            return righe;
+        }
     }
 }

@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using MySql.Data.MySqlClient;
-using WS_SERVER_CLIENTE;
+using System.Linq;
 
 namespace VodaPclib
 {
@@ -22,28 +21,12 @@ namespace VodaPclib
 
         object valore_sql(string sql, string idgiftcard, params object[] parametri)
         {
-            MySqlConnection connessione = new Connessione("").connessione("npuntocassa", ip);
-            MySqlCommand cmd = connessione.CreateCommand();
-            cmd.CommandText = sql;
-            cmd.Parameters.AddWithValue("@id", idgiftcard);
-            for (int i = 0; i < parametri.Length; i += 2)
-                cmd.Parameters.AddWithValue(parametri[i].ToString(), parametri[i + 1]);
-            object ret = cmd.ExecuteScalar();
-            connessione.Dispose();
-            return ret;
+            return DB_Utility.valore("npuntocassa", ip, sql, parametri.Concat(new object[] { "@id", idgiftcard }).ToArray());
         }
 
         int esegui(string sql, string idgiftcard, params object[] parametri)
         {
-            MySqlConnection connessione = new Connessione("").connessione("npuntocassa", ip);
-            MySqlCommand cmd = connessione.CreateCommand();
-            cmd.CommandText = sql;
-            cmd.Parameters.AddWithValue("@id", idgiftcard);
-            for (int i = 0; i < parametri.Length; i += 2)
-                cmd.Parameters.AddWithValue(parametri[i].ToString(), parametri[i + 1]);
-            int righe = cmd.ExecuteNonQuery();
-            connessione.Dispose();
-            return righe;
+            return DB_Utility.esegui("npuntocassa", ip, sql, parametri.Concat(new object[] { "@id", idgiftcard }).ToArray());
         }
 
         bool attiva(string idgiftcard)
@@ -70,12 +53,7 @@ namespace VodaPclib
         {
             daticentri centro = new daticentri(elenco_negozi);
             centro.caricaMagazzinoPercodice(idcentro);
-            MySqlConnection locale = new Connessione("").connessione(centro.nomedb, centro.ip);
-            MySqlCommand cmd = locale.CreateCommand();
-            cmd.CommandText = "select prezzo from articolo where codice=@codice";
-            cmd.Parameters.AddWithValue("@codice", codice);
-            decimal valore = Convert.ToDecimal(cmd.ExecuteScalar());
-            locale.Dispose();
+            decimal valore = Convert.ToDecimal(DB_Utility.valore(centro.nomedb, centro.ip, "select prezzo from articolo where codice=@codice", "@codice", codice));
             foreach (string id in idgifts)
                 esegui("insert into giftcard(id,idcentro,codice,valore,attiva,data_carico,idoperatore,operatore) values(@id,@idcentro,@codice,@valore,0,now(),@idoperatore,@operatore)", id,
                     "@idcentro", idcentro, "@codice", codice, "@valore", valore, "@idoperatore", idoperatore, "@operatore", operatore);
@@ -109,13 +87,7 @@ namespace VodaPclib
 
         public DataTable dammi_movimenti(string idgiftcard)
         {
-            DataTable dt = new DataTable("MOVIMENTI");
-            MySqlConnection connessione = new Connessione("").connessione("npuntocassa", ip);
-            MySqlDataAdapter mysqlDA = new MySqlDataAdapter("select * from giftcard_movimenti where idgiftcard=@id order by id", connessione);
-            mysqlDA.SelectCommand.Parameters.AddWithValue("@id", idgiftcard);
-            mysqlDA.Fill(dt);
-            connessione.Dispose();
-            return DB_Utility.date_in_datetime(dt);
+            return DB_Utility.leggi("MOVIMENTI", "npuntocassa", ip, "select * from giftcard_movimenti where idgiftcard=@id order by id", "@id", idgiftcard);
         }
 
         /// <summary>
