@@ -29,3 +29,11 @@ CREATE TABLE promozioni_contatti (idpromozione INT, idcontatto INT, idcentro_con
 CREATE TABLE liste_contatti (id INT PRIMARY KEY, descrizione VARCHAR(200), data DATE);
 CREATE TABLE liste_contatti_estratti (idlista INT, idcontatto INT, idcentro_contatto INT);
 CREATE TABLE fidelity (numero INT AUTO_INCREMENT PRIMARY KEY, data DATETIME);
+CREATE TABLE operatori (id INT PRIMARY KEY, nome VARCHAR(100), cognome VARCHAR(100), utente VARCHAR(50), password VARCHAR(100));
+CREATE TABLE operatori_reti (idoperatore INT, ragionesociale VARCHAR(100));
+CREATE TABLE appuntamenti (id INT AUTO_INCREMENT PRIMARY KEY, idcentro INT, data DATETIME, idcontatto INT, idcentro_contatto INT,
+  lavorato INT DEFAULT 0, note TEXT);
+CREATE TABLE richieste_trasferimento (id INT, idcentro INT, idcentro_destinazione INT, data DATETIME, stato INT DEFAULT 0, note TEXT,
+  idoperatore_lavora INT, operatore_lavora VARCHAR(100), data_lavorazione DATETIME NULL, PRIMARY KEY (id, idcentro));
+CREATE TABLE richieste_trasferimento_righe (idrichiesta INT, idcentro INT, codice VARCHAR(50), quantita INT);
+CREATE TABLE salvadanai (id INT PRIMARY KEY, descrizione VARCHAR(200), idcentro INT, codice VARCHAR(50), premio DECIMAL(10,2), dal DATE, al DATE);

@@ -45,3 +45,13 @@ INSERT INTO promozioni VALUES (1, 'Promo attiva', curdate() - interval 1 day, cu
 INSERT INTO promozioni_contatti VALUES (1, 1, 1), (2, 1, 1);
 INSERT INTO liste_contatti VALUES (1, 'Scaduti dicembre', '2026-12-01');
 INSERT INTO liste_contatti_estratti VALUES (1, 1, 1), (1, 2, 2);
+INSERT INTO operatori VALUES (5, 'Luca', 'Verdi', 'luca', 'pwd1'), (6, 'Sara', 'Neri', 'sara', 'pwd2');
+INSERT INTO operatori_reti VALUES (5, 'RETE A'), (6, 'RETE A'), (6, 'RETE B');
+INSERT INTO appuntamenti (idcentro, data, idcontatto, idcentro_contatto, lavorato, note) VALUES
+  (1, curdate() + interval 10 hour, 1, 1, 0, 'richiamare'), (1, curdate() + interval 11 hour, 2, 2, 0, 'preventivo'),
+  (1, curdate() + interval 12 hour, 2, 2, 1, 'fatto'), (1, '2026-01-01 10:00:00', 1, 1, 0, 'vecchio'), (2, curdate(), 1, 1, 0, 'altro negozio');
+INSERT INTO richieste_trasferimento (id, idcentro, idcentro_destinazione, data, stato) VALUES
+  (1, 1, 2, now(), 0), (2, 2, 2, now(), 0), (3, 1, 2, now(), 1), (4, 1, 2, now(), 0);
+INSERT INTO richieste_trasferimento_righe VALUES (1, 1, 'TEL1', 1), (1, 1, 'GIFT50', 2);
+INSERT INTO salvadanai VALUES (1, 'Cover natale', 1, 'ACC1', 2.00, curdate() - interval 5 day, curdate() + interval 5 day),
+  (2, 'Cover novembre', 1, 'ACC1', 1.00, '2026-11-01', curdate() - interval 1 day);
