@@ -15,3 +15,5 @@ CREATE TABLE vendite (id INT, riga INT, data DATETIME, idoperatore INT, operator
   codice_iva VARCHAR(10), PRIMARY KEY (id, riga));
 CREATE TABLE trasferimenti (id INT AUTO_INCREMENT PRIMARY KEY, data DATETIME, idcentro_destinazione INT, id_prenotazione INT);
 CREATE TABLE trasferimenti_imei (idtrasferimento INT, imei VARCHAR(20), codice VARCHAR(50));
+CREATE TABLE log_modifiche_operatore (idvendita INT, idoperatore_vecchio INT, operatore_vecchio VARCHAR(100), idoperatore_nuovo INT,
+  operatore_nuovo VARCHAR(100), idoperatore_modifica INT, operatore_modifica VARCHAR(100), data DATETIME);

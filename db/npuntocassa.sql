@@ -37,3 +37,5 @@ CREATE TABLE richieste_trasferimento (id INT, idcentro INT, idcentro_destinazion
   idoperatore_lavora INT, operatore_lavora VARCHAR(100), data_lavorazione DATETIME NULL, PRIMARY KEY (id, idcentro));
 CREATE TABLE richieste_trasferimento_righe (idrichiesta INT, idcentro INT, codice VARCHAR(50), quantita INT);
 CREATE TABLE salvadanai (id INT PRIMARY KEY, descrizione VARCHAR(200), idcentro INT, codice VARCHAR(50), premio DECIMAL(10,2), dal DATE, al DATE);
+CREATE TABLE premi (id INT PRIMARY KEY, codice VARCHAR(50), descrizione VARCHAR(200), tipo_soglia VARCHAR(5), soglia DECIMAL(10,2),
+  premio DECIMAL(10,2), dal DATE, al DATE);

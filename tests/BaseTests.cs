@@ -32,7 +32,7 @@ public class BaseTests
     {
         string pdf = Path.GetTempFileName();
         File.WriteAllBytes(pdf, new byte[] { 37, 80, 68, 70, 1, 2 });
-        Db.Valore("delete from fatture_jit where id=7; insert into fatture_jit(id,idcentro,idcentro_emittente,data,numero,totale,pdf) values(7,1,2,curdate(),'7/J',10,'" + pdf + "')");
+        Db.Valore("delete from fatture_jit where id=7; insert into fatture_jit(id,idcentro,idcentro_emittente,data,numero,totale,pdf) values(7,1,1,curdate(),'7/J',10,'" + pdf + "')");
         Assert.Equal(new byte[] { 37, 80, 68, 70, 1, 2 }, Db.Servizio().dammi_pdf_fattura_jit("7", "1"));
     }
 

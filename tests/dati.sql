@@ -55,3 +55,8 @@ INSERT INTO richieste_trasferimento (id, idcentro, idcentro_destinazione, data, 
 INSERT INTO richieste_trasferimento_righe VALUES (1, 1, 'TEL1', 1), (1, 1, 'GIFT50', 2);
 INSERT INTO salvadanai VALUES (1, 'Cover natale', 1, 'ACC1', 2.00, curdate() - interval 5 day, curdate() + interval 5 day),
   (2, 'Cover novembre', 1, 'ACC1', 1.00, '2026-11-01', curdate() - interval 1 day);
+INSERT INTO premi VALUES (1, 'IMEI', 'Telefoni', 'Q', 1, 50.00, curdate() - interval 10 day, curdate() + interval 10 day),
+  (2, 'APP', 'App a periodo', 'A', 3, 30.00, curdate() - interval 10 day, curdate() + interval 10 day),
+  (3, 'APP', 'Scaduto', 'Q', 1, 10.00, '2025-01-01', '2025-12-31');
+INSERT INTO fatture_jit VALUES (1, 1, 2, curdate(), 'J1', 100.00, ''), (2, 1, 1, curdate(), 'J2', 80.00, ''),
+  (3, 1, 2, '2025-01-01', 'J3', 60.00, ''), (4, 2, 1, curdate(), 'J4', 40.00, '');
