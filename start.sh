@@ -19,7 +19,8 @@ dotnet build src -nologo -v q
 # The server runs in run/ (ignored by git): the files that the service writes by name land there.
 mkdir -p run
 pkill -f fastcgi-mono-server4 || true
-[ -f run/nginx.pid ] && kill "$(cat run/nginx.pid)" 2>/dev/null || true
+pkill -f "nginx: master process nginx -c .*/run/nginx.conf" || true
+sleep 1
 cat > run/nginx.conf <<CONF
 pid $ROOT/run/nginx.pid;
 error_log $ROOT/run/nginx_error.log;
