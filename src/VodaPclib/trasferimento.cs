@@ -62,13 +62,7 @@ namespace VodaPclib
         {
             daticentri centro = new daticentri(elenco_negozi);
             centro.caricaMagazzinoPercodice(idcentro_ordine);
-            DataTable dt = new DataTable("IMEI");
-            MySqlConnection locale = new Connessione("").connessione(centro.nomedb, centro.ip);
-            MySqlDataAdapter mysqlDA = new MySqlDataAdapter("select imei,codice from trasferimenti_imei where idtrasferimento=@idordine", locale);
-            mysqlDA.SelectCommand.Parameters.AddWithValue("@idordine", idordine);
-            mysqlDA.Fill(dt);
-            locale.Dispose();
-            return dt;
+            return DB_Utility.leggi("IMEI", centro.nomedb, centro.ip, "select imei,codice from trasferimenti_imei where idtrasferimento=@idordine", "@idordine", idordine);
         }
     }
 }
