@@ -32,17 +32,9 @@ namespace VodaPclib
         /// </summary>
         public DataTable dammi_elenco_negozi_ByRagsoc(string ragsoc, DataTable elenco)
         {
-            DataTable dt = new DataTable("daticentri");
             if (elenco == null)
-            {
-                MySqlConnection connessione = new Connessione("").connessione("npuntocassa", ip);
-                MySqlDataAdapter mysqlDA = new MySqlDataAdapter("select * from daticentri where @ragsoc='' or ragionesociale=@ragsoc order by numcodice", connessione);
-                mysqlDA.SelectCommand.Parameters.AddWithValue("@ragsoc", ragsoc);
-                mysqlDA.Fill(dt);
-                connessione.Dispose();
-                return dt;
-            }
-            dt = elenco.Clone();
+                return leggi("daticentri", "npuntocassa", ip, "select * from daticentri where @ragsoc='' or ragionesociale=@ragsoc order by numcodice", "@ragsoc", ragsoc);
+            DataTable dt = elenco.Clone();
             foreach (DataRow r in elenco.Rows)
                 if (ragsoc.Equals("") || ragsoc.Equals(r["ragionesociale"] + ""))
                     dt.ImportRow(r);
@@ -60,11 +52,7 @@ namespace VodaPclib
             {
                 try
                 {
-                    MySqlConnection locale = new Connessione("").connessione(r["nomedb"] + "", r["iplocal"] + "");
-                    MySqlCommand cmd = locale.CreateCommand();
-                    cmd.CommandText = sql;
-                    cmd.ExecuteNonQuery();
-                    locale.Dispose();
+                    esegui(r["nomedb"] + "", r["iplocal"] + "", sql);
                 }
                 catch (Exception) { }
             }

@@ -29,11 +29,8 @@ namespace VodaPclib
             daticentri altro = new daticentri(elenco_negozi);
             altro.caricaMagazzinoPercodice(idcentro_altropdv);
 
+            DataTable righe = DB_Utility.leggi("VENDITE", centro.nomedb, centro.ip, "select * from vendite where id=@id order by riga", "@id", id);
             MySqlConnection conn_centro = new Connessione("").connessione(centro.nomedb, centro.ip);
-            MySqlDataAdapter mysqlDA = new MySqlDataAdapter("select * from vendite where id=@id order by riga", conn_centro);
-            mysqlDA.SelectCommand.Parameters.AddWithValue("@id", id);
-            DataTable righe = new DataTable();
-            mysqlDA.Fill(righe);
 
             MySqlConnection conn_altro = new Connessione("").connessione(altro.nomedb, altro.ip);
             MySqlCommand cmd_altro = conn_altro.CreateCommand();

@@ -96,8 +96,9 @@ namespace VodaPclib
         /// </summary>
         public int spendi_giftcard(string idgiftcard, decimal valore, int idcentro)
         {
-            if (!attiva(idgiftcard)) return -3;
+            // A balance below 0 is dammi_saldo_giftcard's answer for an inactive card.
             decimal saldo = dammi_saldo_giftcard(idgiftcard);
+            if (saldo < 0) return -3;
             if (valore > saldo) return 0;
             esegui("insert into giftcard_movimenti(idgiftcard,data,importo,idcentro) values(@id,now(),@importo,@idcentro)", idgiftcard, "@importo", -valore, "@idcentro", idcentro);
             return saldo - valore == 0 ? -1 : 1;

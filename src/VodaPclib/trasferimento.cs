@@ -29,20 +29,9 @@ namespace VodaPclib
         /// </summary>
         public void genera_trasferimento_daprenotazione(string id)
         {
-            string imei = "", codice = "";
-            MySqlConnection centrale = new Connessione("").connessione("npuntocassa", ip);
-            MySqlCommand cmd = centrale.CreateCommand();
-            cmd.CommandText = "select imei_prenotato,codice from prenotazione_imei where id=@id";
-            cmd.Parameters.AddWithValue("@id", id);
-            MySqlDataReader rd = cmd.ExecuteReader();
-            while (rd.Read())
-            {
-                imei = rd["imei_prenotato"] + "";
-                codice = rd["codice"] + "";
-            }
-            rd.Close();
-            centrale.Dispose();
-            if (imei.Equals("")) return;
+            DataTable prenotazione = DB_Utility.leggi("PRENOTAZIONE", "npuntocassa", ip, "select imei_prenotato,codice from prenotazione_imei where id=@id", "@id", id);
+            if (prenotazione.Rows.Count == 0) return;
+            string imei = prenotazione.Rows[0]["imei_prenotato"] + "", codice = prenotazione.Rows[0]["codice"] + "";
 
             MySqlConnection locale = new Connessione("").connessione(da.nomedb, da.ip);
             MySqlCommand cmd_locale = locale.CreateCommand();
