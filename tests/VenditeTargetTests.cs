@@ -52,7 +52,14 @@ public class VenditeTargetTests
         Assert.Contains("1/6/2", Righe(ds.Tables["DIPENDENTI"], "numcodice", "idoperatore", "venduti"));
 
         Assert.Equal(new[] { "2" }, Righe(Avanzamento("$RETE B$", "2", "APP", "", false).Tables["AVANZAMENTO"], "numcodice"));
-        Assert.Equal(new[] { "1" }, Righe(Avanzamento("Negozio Uno", "2", "APP", "", false).Tables["AVANZAMENTO"], "numcodice"));
+        // Asked for one shop, a target of tipo_soglia 'A' counts every shop of its company, any other that shop alone.
+        Db.Valore("update daticentri set ragionesociale='RETE A' where numcodice=2");
+        try
+        {
+            Assert.Equal(new[] { "1/3", "2/1" }, Righe(Avanzamento("Negozio Uno", "2", "APP", "", false).Tables["AVANZAMENTO"], "numcodice", "venduti"));
+            Assert.Equal(new[] { "1" }, Righe(Avanzamento("Negozio Uno", "1", "IMEI", "", false).Tables["AVANZAMENTO"], "numcodice"));
+        }
+        finally { Db.Valore("update daticentri set ragionesociale='RETE B' where numcodice=2"); }
         Assert.Equal(new[] { "1" }, Righe(Avanzamento("", "2", "APP", "5", false).Tables["AVANZAMENTO"], "numcodice"));
         Assert.Equal(new[] { "2" }, Righe(Avanzamento("$RETE B$", "2", "APP", "6", false).Tables["AVANZAMENTO"], "numcodice"));
     }

@@ -26,21 +26,23 @@ namespace VodaPclib
         }
 
         /// <summary>
-        /// Per shop of the list (only the one named magazzino when it is a shop) and, when asked,
+        /// Per shop of the list (only the one named magazzino when it is a shop, unless the target is of
+        /// tipo_soglia 'A', which counts every shop of the list) and, when asked,
         /// per operator too: the lines of type codice_target sold in dal..al (inizio..fine for a target
         /// of tipo_soglia 'A'), the threshold and the prize once reached.
         /// </summary>
         public DataSet getAvanzamentoTarget_sudata(string magazzino, string dal, string al, string id_target, string codice_target, string inizio_target, string fine_target, bool avanzamento_dipendenti)
         {
             DataTable premio = DB_Utility.leggi("PREMIO", "npuntocassa", ip, "select * from premi where id=@id", "@id", id_target);
-            if (premio.Rows.Count > 0 && (premio.Rows[0]["tipo_soglia"] + "").Equals("A"))
+            bool verticalizzato = premio.Rows.Count > 0 && (premio.Rows[0]["tipo_soglia"] + "").Equals("A");
+            if (verticalizzato)
             {
                 dal = inizio_target;
                 al = fine_target;
             }
             decimal soglia = premio.Rows.Count > 0 ? Convert.ToDecimal(premio.Rows[0]["soglia"]) : 0;
             decimal valore_premio = premio.Rows.Count > 0 ? Convert.ToDecimal(premio.Rows[0]["premio"]) : 0;
-            bool un_negozio = elenco_negozi.Select("nomecentro='" + magazzino.Replace("'", "''") + "'").Length > 0;
+            bool un_negozio = !verticalizzato && elenco_negozi.Select("nomecentro='" + magazzino.Replace("'", "''") + "'").Length > 0;
 
             DataSet ds = new DataSet();
             ds.Tables.Add(new DataTable("AVANZAMENTO"));
