@@ -34,10 +34,18 @@ namespace WS_SERVER_CLIENTE
             string connectionString = "SERVER=" + indirizzo + ";port=" + config_port + ";" + "DATABASE=" + "npuntocassa" + ";UID=db_user;PASSWORD=CHANGE_ME;Charset=utf8;";
             MySqlConnection connection = new MySqlConnection(connectionString);
             connection.Open();
-            MySqlCommand myCommand = connection.CreateCommand();
-            // Sets the session character set so text sent and read is handled as utf8.
-            myCommand.CommandText = "SET NAMES utf8;";
-            myCommand.ExecuteNonQuery();
+            try
+            {
+                MySqlCommand myCommand = connection.CreateCommand();
+                // Sets the session character set so text sent and read is handled as utf8.
+                myCommand.CommandText = "SET NAMES utf8;";
+                myCommand.ExecuteNonQuery();
+            }
+            catch (Exception)
+            {
+                connection.Dispose();
+                throw;
+            }
 
             return connection;
         }
@@ -58,12 +66,13 @@ namespace WS_SERVER_CLIENTE
                     porta = parti[1];
                 }
             }
+            MySqlConnection connection = null;
             try
             {
                 // Zero datetimes are allowed so '0000-00-00' values in shop databases can be read.
                 string connectionString = "SERVER=" + ip + ";port=" + porta + ";" + "DATABASE=" + db + ";UID=db_user;PASSWORD=CHANGE_ME;Charset=utf8;pooling=false;Allow Zero Datetime=true";
 
-                MySqlConnection connection = new MySqlConnection(connectionString);
+                connection = new MySqlConnection(connectionString);
                 connection.Open();
                 MySqlCommand myCommand = connection.CreateCommand();
                 myCommand.CommandText = "SET NAMES utf8;";
@@ -71,6 +80,7 @@ namespace WS_SERVER_CLIENTE
                 return connection;
             }
             catch (Exception ex) {
+                connection?.Dispose();
                 // Any failure while opening is reported as this message, naming address and
                 // database.
                 throw new Exception("IMPOSSIBILE COLLEGARMI ALL'INDIRIZZO " + ip + ", DB=" + db);

@@ -519,10 +519,9 @@ namespace WS_SERVER_CLIENTE
 
             else if (url.Contains(":84")) porta = "3310";
 
-            System.IO.StreamWriter fileLog;
-            fileLog = new System.IO.StreamWriter("c:\\tordevan\\ws_server\\logws.txt", true);
-            fileLog.WriteLine("1 - " + DateTime.Now.ToString() + " " + porta + " " + codart + " " + descrizione);
-            fileLog.Close();
+            lock (SuiteMobile.log_lock)
+                using (System.IO.StreamWriter fileLog = new System.IO.StreamWriter("c:\\tordevan\\ws_server\\logws.txt", true))
+                    fileLog.WriteLine("1 - " + DateTime.Now.ToString() + " " + porta + " " + codart + " " + descrizione);
 
 
 

@@ -16,6 +16,7 @@ namespace WS_SERVER_CLIENTE
         string config_port = "";
 
         string ip_server = "localhost";
+        internal static readonly object log_lock = new object();
         public SuiteMobile(string port)
         {
             try
@@ -43,6 +44,7 @@ namespace WS_SERVER_CLIENTE
                 urlpdf = Convert.IsDBNull(Reader["pdf"]) ? "" : Convert.ToString(Reader["pdf"]);
             }
             Reader.Close();
+            myConnection.Dispose();
             BinaryReader br = new BinaryReader(File.Open(urlpdf, FileMode.Open, FileAccess.Read));
             br.BaseStream.Position = 0;
             byte[] pdf = br.ReadBytes(Convert.ToInt32(br.BaseStream.Length));
@@ -68,6 +70,8 @@ namespace WS_SERVER_CLIENTE
                 sqlSelect += "cellulare=@cellulare";
             else if (!codicefiscale.Equals(""))
                 sqlSelect += " (pi=@codicefiscale or cf=@codicefiscale) ";
+            else
+                sqlSelect += " false";
             MySqlDataAdapter mysqlDA = new MySqlDataAdapter(sqlSelect, myconnection);
             mysqlDA.SelectCommand.Parameters.AddWithValue("@tessera", tessera_fedelta);
             mysqlDA.SelectCommand.Parameters.AddWithValue("@cellulare", numtelefono);
@@ -138,7 +142,7 @@ namespace WS_SERVER_CLIENTE
                                       "(SELECT numcodice,ADDTIME(ultima_sincro,'0:5:0.0') as us from daticentri where " +
                                       "numcodice=@idcentro) as d" +
                                       " on t.codice_pdv=d.numcodice where t.day=DAYOFWEEK(now())";
-                        sql_orari += " and((time(us) >= t.close1) or(time(us) >= t.close1))";
+                        sql_orari += " and((time(us) >= t.close1) or(time(us) >= t.close2))";
                         mycommand.CommandText = sql_orari;
                         Reader = mycommand.ExecuteReader();
                         while (Reader.Read())
@@ -394,7 +398,7 @@ namespace WS_SERVER_CLIENTE
                                 {
                                     if (prenotabile == 1 && stato.Equals("1"))
                                         r_ret_imei["prenotabile"] = "1";
-                                    else if (prenotabile == 1 && stato.Equals("0"))
+                                    else if (prenotabile == 1 && stato.Equals("-1"))
                                         r_ret_imei["prenotabile"] = "-2";
                                     else if (prenotabile == -1)
                                         r_ret_imei["prenotabile"] = "-1";
@@ -662,7 +666,8 @@ namespace WS_SERVER_CLIENTE
                 DataTable dtd = new DataTable();
                 dt_ragsoc = new operatori().carica_tabella_daticentri_abilitati(idoperatore, false, ref dtd);
                 string rs = magazzino.Replace("$", "");
-                dt_ragsoc = dt_ragsoc.Select("ragionesociale='" + rs.Replace("'", "''") + "'").CopyToDataTable();
+                DataRow[] righe = dt_ragsoc.Select("ragionesociale='" + rs.Replace("'", "''") + "'");
+                dt_ragsoc = righe.Length > 0 ? righe.CopyToDataTable() : dt_ragsoc.Clone();
             }
             else if (!magazzino.Equals("") & verticalizzato)
             {
@@ -715,9 +720,10 @@ namespace WS_SERVER_CLIENTE
                     ip = ip_server + ":" + config_port;
                 DB_Utility ws = new DB_Utility(ip, null);
                 dt_ragsoc = ws.dammi_elenco_negozi_ByRagsoc("", null);
-                StreamWriter sw = new StreamWriter("c:\\tordevan\\ws_server\\logws.txt", true);
-                sw.WriteLine("2 - " + DateTime.Now.ToString() + " " + ip + " " + codart + " " + descrizione);
-                sw.Close();
+                // One request at a time appends to the log, which can't be opened twice.
+                lock (log_lock)
+                    using (StreamWriter sw = new StreamWriter("c:\\tordevan\\ws_server\\logws.txt", true))
+                        sw.WriteLine("2 - " + DateTime.Now.ToString() + " " + ip + " " + codart + " " + descrizione);
                 return new articolo(ip, dt_ragsoc, dt_ragsoc).salva_articolo_ritirousato(idcentro, codart, descrizione, iva_a,
             iva_v, prezzo, idgruppo.ToString(), gruppo, con_imei);
             }

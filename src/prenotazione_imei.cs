@@ -49,13 +49,14 @@ namespace WS_SERVER_CLIENTE
         public bool blocca_imei(string idpartenza, string imei, string codice, string id_operatore, string operatore, string idprenotazione)
         {
             bool ret = false;
+            MySqlConnection remoto = null;
             try
             {
                 daticentri partenza = new daticentri(elenco_negozi);
                 partenza.caricaMagazzinoPercodice(idpartenza);
 
                 Connessione conn_remoto = new Connessione(config_port);
-                MySqlConnection remoto = conn_remoto.connessione();
+                remoto = conn_remoto.connessione();
                 MySqlCommand cmd_remoto = remoto.CreateCommand();
 
                 string sql = "";
@@ -87,7 +88,7 @@ namespace WS_SERVER_CLIENTE
 
                 ret = true;
             }
-            catch (Exception ex) { }
+            catch (Exception ex) { remoto?.Dispose(); }
             return ret;
         }
 
@@ -99,13 +100,14 @@ namespace WS_SERVER_CLIENTE
         public bool sblocca_imei(string idpartenza, string imei, string codice, string id_operatore, string operatore, string idprenotazione)
         {
             bool ret = false;
+            MySqlConnection remoto = null;
             try
             {
                 daticentri partenza = new daticentri(elenco_negozi);
                 partenza.caricaMagazzinoPercodice(idpartenza);
 
                 Connessione conn_remoto = new Connessione(config_port);
-                MySqlConnection remoto = conn_remoto.connessione();
+                remoto = conn_remoto.connessione();
                 MySqlCommand cmd_remoto = remoto.CreateCommand();
 
                 string sql = "";
@@ -128,7 +130,7 @@ namespace WS_SERVER_CLIENTE
 
                 ret = true;
             }
-            catch (Exception ex) { }
+            catch (Exception ex) { remoto?.Dispose(); }
             return ret;
         }
 
@@ -142,23 +144,29 @@ namespace WS_SERVER_CLIENTE
             bool ret = false;
             Connessione conn = new Connessione(config_port);
             MySqlConnection connessione = conn.connessione();
-            string sqlc = "Select online,nomedb,iplocal,ultima_sincro,ultima_sincro_server from daticentri where numcodice=@numcodice";
-            MySqlCommand cmd = connessione.CreateCommand();
-            cmd.CommandText = sqlc;
-            cmd.Parameters.AddWithValue("@numcodice", idcentro);
-            MySqlDataReader rd = cmd.ExecuteReader();
-            online = "";
-            ultima_sincro_server = DateTime.Now.AddYears(-10);
-            ultima_sincro_pdv = DateTime.Now.AddYears(-10);
-            while (rd.Read())
+            try
             {
-                online = rd["online"] + "";
+                string sqlc = "Select online,nomedb,iplocal,ultima_sincro,ultima_sincro_server from daticentri where numcodice=@numcodice";
+                MySqlCommand cmd = connessione.CreateCommand();
+                cmd.CommandText = sqlc;
+                cmd.Parameters.AddWithValue("@numcodice", idcentro);
+                MySqlDataReader rd = cmd.ExecuteReader();
+                online = "";
+                ultima_sincro_server = DateTime.Now.AddYears(-10);
+                ultima_sincro_pdv = DateTime.Now.AddYears(-10);
+                while (rd.Read())
+                {
+                    online = rd["online"] + "";
 
-                ultima_sincro_server = Convert.IsDBNull(rd["ultima_sincro_server"]) ? Convert.ToDateTime("01/01/2000") : Convert.ToDateTime(rd["ultima_sincro_server"]);
-                ultima_sincro_pdv = Convert.IsDBNull(rd["ultima_sincro"]) ? Convert.ToDateTime("01/01/2000") : Convert.ToDateTime(rd["ultima_sincro"]);
+                    ultima_sincro_server = Convert.IsDBNull(rd["ultima_sincro_server"]) ? Convert.ToDateTime("01/01/2000") : Convert.ToDateTime(rd["ultima_sincro_server"]);
+                    ultima_sincro_pdv = Convert.IsDBNull(rd["ultima_sincro"]) ? Convert.ToDateTime("01/01/2000") : Convert.ToDateTime(rd["ultima_sincro"]);
+                }
+                rd.Close();
             }
-            rd.Close();
-            connessione.Dispose();
+            finally
+            {
+                connessione.Dispose();
+            }
             SuiteMobile sm = new SuiteMobile(config_port);
             int controllo_signal = sm.controlla_prenotabile(idcentro, ultima_sincro_server, ultima_sincro_pdv);
             // True only when online is "1" and controlla_prenotabile returns 1.

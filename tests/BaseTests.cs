@@ -48,6 +48,19 @@ public class BaseTests
         Assert.All(ds.Tables[1].Rows.Cast<DataRow>(), r => Assert.Equal("1", r["prenotabile"]));
         Assert.Equal("10/01/2026", ds.Tables[1].Select("imei='350000000000011'")[0]["data_acquisto"]);
 
+        // An IMEI already reserved (stato -1) in a bookable shop can't be booked.
+        Db.Valore("update test_neg1.imei_caricati set stato=-1 where imei='350000000000012'");
+        ds = CompressData.CompressData.DecompressData(Db.Servizio().dammi_dispo_centri("TEL1", Db.Negozi(1)));
+        Db.Valore("update test_neg1.imei_caricati set stato=1 where imei='350000000000012'");
+        Assert.Equal("-2", ds.Tables[1].Select("imei='350000000000012'")[0]["prenotabile"]);
+
+        // Open in the afternoon only, closed now, and synced since closing: bookable.
+        Db.Valore("insert into tabella_orari_negozi values(2,dayofweek(now()),null,null,subtime(curtime(),'02:00:00'),subtime(curtime(),'01:00:00'))");
+        Db.Valore("update daticentri set ultima_sincro=now() - interval 30 minute where numcodice=2");
+        ds = CompressData.CompressData.DecompressData(Db.Servizio().dammi_dispo_centri("TEL1", Db.Negozi(2)));
+        Db.Valore("delete from tabella_orari_negozi; update daticentri set ultima_sincro=now() where numcodice=2");
+        Assert.Equal("1", ds.Tables[0].Rows[0]["stato_pdv"]);
+
         // An offline shop shows its stock but no IMEI.
         Db.Valore("update daticentri set online=0 where numcodice=2");
         ds = CompressData.CompressData.DecompressData(Db.Servizio().dammi_dispo_centri("TEL1", Db.Negozi(1, 2)));

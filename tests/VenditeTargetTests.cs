@@ -62,6 +62,8 @@ public class VenditeTargetTests
         finally { Db.Valore("update daticentri set ragionesociale='RETE B' where numcodice=2"); }
         Assert.Equal(new[] { "1" }, Righe(Avanzamento("", "2", "APP", "5", false).Tables["AVANZAMENTO"], "numcodice"));
         Assert.Equal(new[] { "2" }, Righe(Avanzamento("$RETE B$", "2", "APP", "6", false).Tables["AVANZAMENTO"], "numcodice"));
+        // A company with none of the operator's shops reports nothing.
+        Assert.Empty(Avanzamento("$RETE C$", "2", "APP", "6", false).Tables["AVANZAMENTO"].Rows);
     }
 
     [Fact]
